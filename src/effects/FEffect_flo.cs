@@ -13,8 +13,8 @@ namespace ixrerio.effects
 
         ~FEffect_flo()
         {
-            m_flo1.Dispose();
-            m_effect.Dispose();
+            if (m_flo1 != null) m_flo1.Dispose();
+            if (m_effect != null) m_effect.Dispose();
         }
 
         public override void init(Device aDevice)

@@ -13,8 +13,8 @@ namespace ixrerio.effects
 
     ~FEffect_shaderObject()
     {
-      m_mesh.Dispose();
-      m_effect.Dispose();
+      if (m_mesh != null) m_mesh.Dispose();
+      if (m_effect != null) m_effect.Dispose();
 		}
 
     public override void init(Device aDevice)
