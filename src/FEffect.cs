@@ -51,11 +51,8 @@ namespace ixrerio {
                     m_params[i] = new FParameter(m_paramSet[i]);
             }
             m_time = aTime;
-            // setTime sets m_enabled, but it is then overwritten from parameter 0. That value is
-            // whatever setTime last copied, including before the first frame, where setTime
-            // returns early.
+            // setTime sets m_enabled from parameter 0, and hides the effect before its first frame.
             setTime(m_time);
-            m_enabled = getBool(0);
         } // update()
 
         public bool enabled() { return m_enabled; }
