@@ -228,6 +228,13 @@ namespace ixrerio
         Application.DoEvents();
       }
 
+      // save data to file, in the layout that init reads
+      System.IO.StreamWriter writer = new System.IO.StreamWriter("testi");
+      writer.WriteLine("{0}", m_effects.Length);
+      foreach (FEffect ef in m_effects)
+        ef.writeStreamData(writer);
+      writer.Close();
+
       // Only the end of this loop leaves edit mode.
       m_editing = false;
     }
