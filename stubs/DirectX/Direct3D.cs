@@ -42,8 +42,10 @@ namespace Microsoft.DirectX.Direct3D
 
     public class Device
     {
+#pragma warning disable 0067 // never raised: this device is never lost
         public event EventHandler DeviceReset;
         public event EventHandler DeviceLost;
+#pragma warning restore 0067
 
         public readonly RenderStateManager RenderState = new RenderStateManager();
         public readonly SamplerStateManager[] SamplerState = { new SamplerStateManager() };
