@@ -225,7 +225,9 @@ namespace ixrerio
           }
         }
 
-        Application.DoEvents();
+        // The editor's window belongs to the main thread, whose loop pumps its messages; pumping
+        // here as well took the main thread's X events away from it under Mono and hung it.
+        System.Threading.Thread.Sleep(10);
       }
 
       // save data to file, in the layout that init reads
