@@ -30,6 +30,13 @@ namespace ixrerio.Tests
                 CloseEditor(m_effector);
         }
 
+        /// <summary>An editor left open would go on saving testi after the test's folder is gone.</summary>
+        public override void Dispose()
+        {
+            CloseIfOpen();
+            base.Dispose();
+        }
+
         private int X(float time)
         {
             return (int)(time * m_synger.Width / 175f);
@@ -65,7 +72,6 @@ namespace ixrerio.Tests
             Assert.Equal(-20, Preview());
             HScrollBar slider = (HScrollBar)m_effects[0].m_frames[1].m_params[1].ctrl;
             Assert.Equal(-20, slider.Value);
-            CloseIfOpen();
         }
 
         [Fact]
@@ -74,7 +80,6 @@ namespace ixrerio.Tests
             ((HScrollBar)m_effects[0].m_frames[0].m_params[1].ctrl).Value = 55;
             WaitFor(() => m_effects[0].m_frames[0].m_params[1].m_value == 55);
             Assert.Equal(55, Preview());
-            CloseIfOpen();
         }
 
         [Fact]
@@ -86,7 +91,6 @@ namespace ixrerio.Tests
             Assert.Equal(50, Times()[2], 0);
             Assert.Equal(2, m_synger.getSelected());
             Assert.Equal(-20, Preview());
-            CloseIfOpen();
         }
 
         [Fact]
@@ -102,7 +106,6 @@ namespace ixrerio.Tests
             Assert.Equal(new float[] { 100, 150 }, Times().Select(t => (float)System.Math.Round(t)).ToArray());
             Assert.Equal(1, m_synger.getSelected());
             Assert.Equal(20, Preview());
-            CloseIfOpen();
         }
 
         [Fact]
@@ -118,7 +121,6 @@ namespace ixrerio.Tests
             Key(m_synger, Keys.Delete);
             Mouse("OnMouseDown", 0, MouseButtons.Right);
             Assert.Equal(new float[] { 0 }, Times());
-            CloseIfOpen();
         }
 
         [Fact]
@@ -131,7 +133,6 @@ namespace ixrerio.Tests
             Panel panel = (Panel)Get<SplitContainer>(m_effector, "m_effectSplit").Panel2.Controls[0];
             Assert.Equal("baller", panel.Controls[0].Text);
             Assert.Same(m_effects[1].m_frames[0].m_params[1].ctrl.Parent, panel);
-            CloseIfOpen();
         }
 
         [Fact]

@@ -32,7 +32,7 @@ namespace ixrerio.Tests
             Environment.CurrentDirectory = folder;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Environment.CurrentDirectory = m_oldFolder;
             Directory.Delete(folder, true);
