@@ -132,6 +132,11 @@ namespace ixrerio
                     HScrollBar hscroll = new HScrollBar();
                     hscroll.Padding = new Padding(1, 0, 4, 50);
 
+                    // Steps are 1/200 and 1/25 of the range in stored units. For -300000..300000
+                    // that is 3000 and 24000, which become 3.0 and 24.0 after scaling.
+                    hscroll.SmallChange = (int)(m_sliderMax - m_sliderMin) / 200;
+                    hscroll.LargeChange = (int)(m_sliderMax - m_sliderMin) / 25;
+
                     switch( m_sliderType )
                     {
                         case SLIDER_TYPE.FLOAT:
@@ -150,10 +155,6 @@ namespace ixrerio
                             break;
                     }
 
-                    // Steps are 1/200 and 1/25 of the range in stored units. For -300000..300000
-                    // that is 3000 and 24000, which become 3.0 and 24.0 after scaling.
-                    hscroll.SmallChange = (int)(m_sliderMax - m_sliderMin) / 200;
-                    hscroll.LargeChange = (int)(m_sliderMax - m_sliderMin) / 25;
 
 
                     ctrl = hscroll;
