@@ -370,6 +370,7 @@ namespace ixrerio
       reader.Close();
       // Each effect builds its own synger, so all handlers are attached to the new instance.
       m_syng = ef.createSynger();
+      editor_last_syng_time = -1;
 
       m_syng.selectFrame += new SoundSynger.SoundSynger.SelectFrame(effectSelect_SelectedFrameChanged);
       m_syng.postSelectFrame += new SoundSynger.SoundSynger.PostSelectFrame(this.effectSelect_PreSelectedFrameChanged);
