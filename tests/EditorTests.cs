@@ -153,6 +153,8 @@ namespace ixrerio.Tests
             Assert.Equal("kamera", camera.m_name);
             Assert.Equal(20, camera.m_frames[1].m_time, 0);
             Assert.Equal(33, camera.m_frames[1].m_params[1].m_value);
+            // Frame 0, shown in the panel when the editor opened, keeps its narrow up sliders (0, 1, 0).
+            Assert.Equal(new[] { 0, 1, 0 }, camera.m_frames[0].m_params.Skip(7).Take(3).Select(p => (int)p.m_value));
             Assert.Equal(6, Get<FEffect[]>(next, "m_effects").Count(e => e.m_frames.Count > 0));
         }
 
