@@ -373,6 +373,8 @@ namespace ixrerio
                     // A negative lastTime marks the first frame, whose delta is forced to 0 so the
                     // clock does not jump.
                     testTime = t - lastTime;
+                    // t wraps every hour, so a frame that crosses a full hour gains the hour back.
+                    if (testTime < -1800) testTime += 3600;
                     if (lastTime < 0)
                     {
                         testTime = 0;

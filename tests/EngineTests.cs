@@ -49,6 +49,19 @@ namespace ixrerio.Tests
         }
 
         [Fact]
+        public void A_frame_across_a_full_hour_advances_the_clock_by_a_small_step()
+        {
+            FDemoEngine engine = StartEngine();
+            float before = Get<float>(engine, "time");
+            // Render reads the wall clock's minute, second and millisecond, which wrap every hour: the
+            // reading after a full hour is 3600 s less than the one 0.01 s before it.
+            System.DateTime now = System.DateTime.Now;
+            Set(engine, "lastTime", (now.Millisecond + now.Second * 1000 + now.Minute * 60000) / 1000f + 3600 - 0.01f);
+            engine.Render();
+            Assert.InRange(Get<float>(engine, "time") - before, 0f, 0.5f);
+        }
+
+        [Fact]
         public void Esc_quits()
         {
             FDemoEngine engine = StartEngine();
