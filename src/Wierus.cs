@@ -85,7 +85,7 @@ namespace ixrerio
 				// With the depth buffer off, draw order alone decides overlap.
 				aDevice.RenderState.ZBufferEnable = false;
 
-				aDevice.DrawPrimitives(PrimitiveType.TriangleStrip, 0, numV);
+				aDevice.DrawPrimitives(PrimitiveType.TriangleStrip, 0, numV - 2);
 
 
 			}

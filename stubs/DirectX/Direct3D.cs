@@ -1,7 +1,7 @@
 // Stand-in for Managed DirectX (Microsoft.DirectX.Direct3D): the device, its state and its
 // resources, with only the members that the project calls. A renderer is not rebuilt here: the
 // device keeps the state that the code sets so that it can be read back, counts draw calls,
-// clears and presents, and draws no pixels.
+// clears and presents, and draws no pixels; a draw that reads past its vertex buffer is refused.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -97,7 +97,13 @@ namespace Microsoft.DirectX.Direct3D
 
         public void BeginScene() { }
         public void EndScene() { }
-        public void DrawPrimitives(PrimitiveType primitiveType, int startVertex, int primitiveCount) { draws++; }
+        /// <summary>A strip of n triangles reads n + 2 vertices; a draw past the bound buffer is refused.</summary>
+        public void DrawPrimitives(PrimitiveType primitiveType, int startVertex, int primitiveCount)
+        {
+            if (startVertex + primitiveCount + 2 > streamSource.data.Length)
+                throw new DirectXException("Error in the application: the draw reads past the vertex buffer");
+            draws++;
+        }
         public void Present() { presents++; }
     }
 
