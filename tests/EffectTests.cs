@@ -131,10 +131,15 @@ namespace ixrerio.Tests
             Assert.Equal(5, m_device.draws);
         }
 
-        [Fact]
-        public void A_missing_ball_mesh_fails_init()
+        [Theory]
+        [InlineData("data/paska.x")]        // the baller's mesh
+        [InlineData("data/solu.fx")]        // the baller's shaders and textures
+        [InlineData("data/melupallo.x")]    // the shader object
+        [InlineData("data/testipallo.x")]   // the spikes
+        [InlineData("data/flo1.x")]         // the flo object
+        public void A_missing_file_fails_init(string file)
         {
-            File.Delete("data/paska.x");
+            File.Delete(file);
             Assert.Throws<DirectXException>(() => m_effector.init(m_device));
         }
     }

@@ -46,8 +46,8 @@ namespace ixrerio.effects {
             ShaderFlags myFlags = ShaderFlags.NotCloneable;
             myFlags |= ShaderFlags.ForceVertexShaderSoftwareNoOptimizations;
             myFlags |= ShaderFlags.ForcePixelShaderSoftwareNoOptimizations;
-            // Any DirectX load failure is swallowed, leaving later fields null. render then fails
-            // at the first use of a null resource.
+            // Any DirectX load failure is passed on, as the mesh's above is, so a missing file
+            // stops the start with its own error.
             try {
                 m_effect = Effect.FromFile(aDevice, "data/solu.fx", null, "\0", myFlags, null);
                 m_geffect = Effect.FromFile(aDevice, "data/aalto.fx", null, "\0", myFlags, null);
@@ -58,7 +58,7 @@ namespace ixrerio.effects {
                 m_ground = Mesh.FromFile("data/plane.x", MeshFlags.Managed, aDevice);
                 m_texture.PreLoad();
                 m_texture2.PreLoad();
-            } catch (Microsoft.DirectX.DirectXException) { }
+            } catch (Microsoft.DirectX.DirectXException) { throw; }
 
         }
 

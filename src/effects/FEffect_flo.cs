@@ -21,7 +21,7 @@ namespace ixrerio.effects
         {
             ShaderFlags shaderFlags = ShaderFlags.NotCloneable;
 
-            // Load errors are swallowed here, leaving the mesh or effect unset.
+            // Load errors are passed on, so a missing file stops the start with its own error.
             try
             {
                 m_flo1 = Mesh.FromFile("data//flo1.x", MeshFlags.Managed, aDevice);
@@ -29,6 +29,7 @@ namespace ixrerio.effects
             }
             catch (Microsoft.DirectX.DirectXException)
             {
+                throw;
             }
         }
 

@@ -24,11 +24,12 @@ namespace ixrerio.effects
       try
       {
         m_mesh = Mesh.FromFile(getString(OBJECT), MeshFlags.Managed, aDevice);
-        // Load failures are swallowed, leaving the mesh or effect unassigned.
+        // Load failures are passed on, so a missing file stops the start with its own error.
         m_effect = Effect.FromFile(aDevice, getString(SHADER), null, "\0", nShaderFlags, null);
       }
       catch (DirectXException)
       {
+        throw;
       }
     }
 

@@ -39,7 +39,7 @@ namespace ixrerio.effects
 
                 m_texture2 = TextureLoader.FromFile(aDevice, "data/cc_alas.jpg");
             }
-            catch (DirectXException e) { }
+            catch (DirectXException e) { throw e; }
         }
 
         private float[] ff = { 0, 0, 0 };
