@@ -219,10 +219,16 @@ namespace ixrerio
           if (m_selectedFrame >= m_effects[m_selectedEffect].m_frames.Count)
             m_selectedFrame = 0;
 
-          foreach (FParameter p in m_effects[m_selectedEffect].m_frames[m_selectedFrame].m_params)
+          // The UI thread can remove a frame or choose another effect between the checks above
+          // and this read; that pass is skipped and the next one takes the new selection.
+          try
           {
-            p.setParam();
+            foreach (FParameter p in m_effects[m_selectedEffect].m_frames[m_selectedFrame].m_params)
+            {
+              p.setParam();
+            }
           }
+          catch (System.ArgumentOutOfRangeException) { }
         }
 
         // The editor's window belongs to the main thread, whose loop pumps its messages; pumping
@@ -306,6 +312,7 @@ namespace ixrerio
       else if (m_effects[m_selectedEffect].m_frames[0].m_time > aTime)
       {
         m_effects[m_selectedEffect].m_frames.Insert(0, frame);
+        m_selectedFrame = m_syng.getSelected();
         return;
       }
       // Index 0 was already compared above.
@@ -313,6 +320,7 @@ namespace ixrerio
         if (m_effects[m_selectedEffect].m_frames[i].m_time > aTime)
         {
           m_effects[m_selectedEffect].m_frames.Insert(i, frame);
+          m_selectedFrame = m_syng.getSelected();
           return;
         }
 

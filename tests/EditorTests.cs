@@ -106,6 +106,14 @@ namespace ixrerio.Tests
             Assert.Equal(new float[] { 100, 150 }, Times().Select(t => (float)System.Math.Round(t)).ToArray());
             Assert.Equal(1, m_synger.getSelected());
             Assert.Equal(20, Preview());
+
+            // Moved in front of the other, the frame is already the edited one when the move is told.
+            int editedAtMove = -1;
+            m_synger.moveFrame += (n, t) => editedAtMove = Get<int>(m_effector, "m_selectedFrame");
+            Mouse("OnMouseDown", 150);
+            Mouse("OnMouseMove", 50);
+            Mouse("OnMouseUp", 50);
+            Assert.Equal(0, editedAtMove);
         }
 
         [Fact]
