@@ -352,9 +352,8 @@ namespace ixrerio {
             bw.WriteLine("{0}", m_name);
 
             bw.WriteLine("{0}", m_frames.Count); // this reveals the count
-            // Writes the live count but then iterates m_paramSet, so the two must have the same
-            // length for the file to read back.
-            bw.WriteLine("{0}", m_params.Length); // this reveals the count
+            // The count of the layout, whose entries follow.
+            bw.WriteLine("{0}", m_paramSet.Length); // this reveals the count
             foreach(FParameter f in m_paramSet){
                 bw.WriteLine("{0}", f.m_name);
                 // The type is written as a byte and read back with Byte.Parse, so Type values must

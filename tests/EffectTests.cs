@@ -196,6 +196,10 @@ namespace ixrerio.Tests
             m_camera.m_frames[1].m_params[0].m_toggle = true;
             m_camera.update(100);
             Assert.True(m_camera.enabled());
+
+            m_camera.m_frames.Clear();   // no keyframes yet
+            m_camera.update(5);
+            Assert.False(m_camera.enabled());
         }
     }
 }
