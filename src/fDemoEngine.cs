@@ -256,9 +256,15 @@ namespace ixrerio
                             Pool.Default);
                         resolution /= 2;
                     }
+                    // The scene is drawn into the 1024 target, so its depth buffer is as large; the
+                    // screen's own is only the screen's size.
+                    device.DepthStencilSurface = device.CreateDepthStencilSurface(1024, 1024,
+                        DepthFormat.D16, MultiSampleType.None, 0, true);
                 }
 
-                playMusic();
+                // A reset comes back through here; the music already playing goes on.
+                if (mFmodSystem == null)
+                    playMusic();
             }
             catch (DirectXException)
             {
@@ -368,7 +374,7 @@ namespace ixrerio
                     DateTime now = System.DateTime.Now;
                     float t = System.DateTime.Now.Ticks;
 
-                    t = now.Millisecond + (System.DateTime.Now.Second * 1000) + (System.DateTime.Now.Minute * 60 * 1000);
+                    t = now.Millisecond + (now.Second * 1000) + (now.Minute * 60 * 1000);
                     t /= 1000.0f;
                     // A negative lastTime marks the first frame, whose delta is forced to 0 so the
                     // clock does not jump.
@@ -398,7 +404,7 @@ namespace ixrerio
                         if (effector.editor_timeSet())
                         {
                             time = effector.editor_getTime();
-                            mFmodChannel.setPosition((uint)time * 1000, FMOD.TIMEUNIT.MS);
+                            mFmodChannel.setPosition((uint)(time * 1000), FMOD.TIMEUNIT.MS);
                         }
                         mFmodChannel.setPaused(false);
                     }
@@ -408,7 +414,7 @@ namespace ixrerio
                         if (effector.editor_timeSet())
                         {
                             time = effector.editor_getTime();
-                            mFmodChannel.setPosition((uint)time * 1000, FMOD.TIMEUNIT.MS);
+                            mFmodChannel.setPosition((uint)(time * 1000), FMOD.TIMEUNIT.MS);
                             
                         }
                         effector.editor_updateTime(time);
@@ -571,8 +577,8 @@ namespace ixrerio
                 device.RenderState.SourceBlend = Blend.SourceAlpha;
 
                 // Point sampling keeps the enlarged small targets blocky.
-                device.SamplerState[0].MinFilter = TextureFilter.None;
-                device.SamplerState[0].MagFilter = TextureFilter.None;
+                device.SamplerState[0].MinFilter = TextureFilter.Point;
+                device.SamplerState[0].MagFilter = TextureFilter.Point;
 
                 // Drawn largest to smallest, each blended over the result using its own alpha.
                 for (int i = 0; i < m_backBuffer.Length; i++)

@@ -183,7 +183,7 @@ namespace ixrerio.Tests
 
             Assert.Equal(100, picked, 0);
             Assert.InRange(Get<float>(engine, "time"), picked, picked + 1);
-            Assert.Equal((uint)picked * 1000, Get<FMOD.Channel>(engine, "mFmodChannel").positionMs);
+            Assert.Equal((uint)(picked * 1000), Get<FMOD.Channel>(engine, "mFmodChannel").positionMs);
         }
 
         [Fact]

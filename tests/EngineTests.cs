@@ -22,6 +22,8 @@ namespace ixrerio.Tests
             // Six effect draws (the baller draws two meshes, the camera none), then five quads
             // down the chain of targets and six blended back onto the screen.
             Assert.Equal(6 + 5 + 6, device.draws);
+            // The scene's depth buffer is as large as the 1024 target that it is drawn into.
+            Assert.Equal(1024, device.DepthStencilSurface.Description.Width);
             Assert.Equal(1, device.presents);
             Assert.False(Get<FMOD.Channel>(engine, "mFmodChannel").paused);
             Assert.False(engine.exit);

@@ -26,7 +26,8 @@ namespace Microsoft.DirectX.Direct3D
     public enum FogMode { Linear = 3 }
     public enum Blend { SourceAlpha = 5, InvSourceAlpha = 6, DestinationColor = 9 }
     public enum BlendOperation { Add = 1 }
-    public enum TextureFilter { None = 0 }
+    public enum TextureFilter { Point = 1 }
+    public enum MultiSampleType { None = 0 }
 
     public class PresentParameters
     {
@@ -51,6 +52,8 @@ namespace Microsoft.DirectX.Direct3D
         public readonly SamplerStateManager[] SamplerState = { new SamplerStateManager() };
         public readonly Transforms Transform;
         public VertexFormats VertexFormat;
+        /// <summary>Starts as the automatic one, the size of the back buffer.</summary>
+        public Surface DepthStencilSurface;
 
         internal readonly Dictionary<TransformType, Matrix> transforms = new Dictionary<TransformType, Matrix>();
         internal readonly BaseTexture[] textures = new BaseTexture[8];
@@ -63,6 +66,12 @@ namespace Microsoft.DirectX.Direct3D
         {
             Transform = new Transforms(this);
             renderTarget = new Surface(presentationParameters.BackBufferWidth, presentationParameters.BackBufferHeight);
+            DepthStencilSurface = new Surface(presentationParameters.BackBufferWidth, presentationParameters.BackBufferHeight);
+        }
+
+        public Surface CreateDepthStencilSurface(int width, int height, DepthFormat format, MultiSampleType multiSample, int multiSampleQuality, bool discard)
+        {
+            return new Surface(width, height);
         }
 
         public void SetRenderState(RenderStates state, bool value)
