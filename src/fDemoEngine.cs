@@ -247,6 +247,11 @@ namespace ixrerio
 
                     int resolution = 1024;
 
+                    // The scene is drawn into the largest target, so its depth buffer is as large;
+                    // the screen's own is only the screen's size.
+                    device.DepthStencilSurface = device.CreateDepthStencilSurface(resolution, resolution,
+                        DepthFormat.D16, MultiSampleType.None, 0, true);
+
                     for (i = 0; i < m_backBuffer.Length; i++)
                     {
                         m_backBuffer[i] = new Texture(device,
@@ -256,10 +261,6 @@ namespace ixrerio
                             Pool.Default);
                         resolution /= 2;
                     }
-                    // The scene is drawn into the 1024 target, so its depth buffer is as large; the
-                    // screen's own is only the screen's size.
-                    device.DepthStencilSurface = device.CreateDepthStencilSurface(1024, 1024,
-                        DepthFormat.D16, MultiSampleType.None, 0, true);
                 }
 
                 // A reset comes back through here; the music already playing goes on.
