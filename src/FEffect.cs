@@ -171,11 +171,11 @@ namespace ixrerio {
             // One row per parameter of the selected frame, 24 px apart: label in 0..80, control in
             // 80..280. The name box takes the first row.
             foreach (FParameter p in m_frames[m_selected].m_params) {
-                Control my = p.getControl();
-                my.Top = top;
-                my.Left = 80;
-                my.Size = new System.Drawing.Size(200, my.Size.Height);
-                newPanel.Controls.Add(my);
+                Control control = p.getControl();
+                control.Top = top;
+                control.Left = 80;
+                control.Size = new System.Drawing.Size(200, control.Size.Height);
+                newPanel.Controls.Add(control);
 
                 Label l = new Label();
                 l.Text = p.m_name;
@@ -347,51 +347,51 @@ namespace ixrerio {
             m_enabled = m_params[0].m_toggle;
         } // setTime()
        
-        public void writeStreamData(StreamWriter bw) {
+        public void writeStreamData(StreamWriter writer) {
 
-            bw.WriteLine("{0}", m_name);
+            writer.WriteLine("{0}", m_name);
 
-            bw.WriteLine("{0}", m_frames.Count); // this reveals the count
+            writer.WriteLine("{0}", m_frames.Count); // this reveals the count
             // The count of the layout, whose entries follow.
-            bw.WriteLine("{0}", m_paramSet.Length); // this reveals the count
+            writer.WriteLine("{0}", m_paramSet.Length); // this reveals the count
             foreach(FParameter f in m_paramSet){
-                bw.WriteLine("{0}", f.m_name);
+                writer.WriteLine("{0}", f.m_name);
                 // The type is written as a byte and read back with Byte.Parse, so Type values must
                 // fit in 0..255.
-                bw.WriteLine("{0}", (byte)f.type);
+                writer.WriteLine("{0}", (byte)f.type);
             }
 
             foreach (FFrame f in m_frames) {
-                bw.WriteLine("{0}", (float)f.m_time);
+                writer.WriteLine("{0}", (float)f.m_time);
                 foreach (FParameter m in f.m_params)
-                    m.writeStreamData(bw);
+                    m.writeStreamData(writer);
             }
         } // writeStreamData()
-        public void readStreamData(StreamReader bw) {
-            m_name = bw.ReadLine();
+        public void readStreamData(StreamReader reader) {
+            m_name = reader.ReadLine();
 
             // The frame count is stored as the list capacity and read back as the loop bound.
             // Replacing Capacity with Count would load zero frames.
-            m_frames = new List<FFrame>(Int32.Parse(bw.ReadLine()));
-            int prCount = Int32.Parse(bw.ReadLine());
+            m_frames = new List<FFrame>(Int32.Parse(reader.ReadLine()));
+            int prCount = Int32.Parse(reader.ReadLine());
             m_paramSet = new FParameter[prCount];
 
             for (int i = 0; i < prCount; i++) {
                 m_paramSet[i] = new FParameter();
-                m_paramSet[i].m_name = bw.ReadLine();
+                m_paramSet[i].m_name = reader.ReadLine();
                 // Only name and type are read here; the slider ranges and values come from each
                 // frame's own data below.
-                m_paramSet[i].type = (FParameter.Type)Byte.Parse(bw.ReadLine());
+                m_paramSet[i].type = (FParameter.Type)Byte.Parse(reader.ReadLine());
             }
             for (int i = 0; i < m_frames.Capacity; i++) {
                 FFrame newFrame = new FFrame();
                 newFrame.m_params = new FParameter[prCount];
-                newFrame.m_time = (float)Single.Parse(bw.ReadLine());
+                newFrame.m_time = (float)Single.Parse(reader.ReadLine());
                 for (int j = 0; j < m_paramSet.Length; j++) {
                     // Each frame parameter starts as a copy of the layout entry before reading its
                     // value, so it gets its type first.
                     newFrame.m_params[j] = new FParameter(m_paramSet[j]);
-                    newFrame.m_params[j].readStreamData(bw);
+                    newFrame.m_params[j].readStreamData(reader);
                 }
                 m_frames.Add(newFrame);
             }

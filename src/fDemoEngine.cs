@@ -368,7 +368,7 @@ namespace ixrerio
 
 
                 int col = new Random().Next();
-                float testTime;
+                float deltaTime;
 
                 
                 {
@@ -379,12 +379,12 @@ namespace ixrerio
                     t /= 1000.0f;
                     // A negative lastTime marks the first frame, whose delta is forced to 0 so the
                     // clock does not jump.
-                    testTime = t - lastTime;
+                    deltaTime = t - lastTime;
                     // t wraps every hour, so a frame that crosses a full hour gains the hour back.
-                    if (testTime < -1800) testTime += 3600;
+                    if (deltaTime < -1800) deltaTime += 3600;
                     if (lastTime < 0)
                     {
-                        testTime = 0;
+                        deltaTime = 0;
                     }
                     lastTime = t;
                 }
@@ -421,7 +421,7 @@ namespace ixrerio
                         effector.editor_updateTime(time);
                     }
                     // The clock advances by wall-clock delta, not by the channel position.
-                    time += testTime;
+                    time += deltaTime;
                     
                     if (exit || time >= 175)
                     {

@@ -233,28 +233,28 @@ namespace ixrerio
         /// Only the value data is written, one item per line. Name and kind are not, so the reader
         /// must already have the same type set.
         /// </summary>
-        public void writeStreamData(StreamWriter bw)
+        public void writeStreamData(StreamWriter writer)
         {
             switch (type)
             {
                 case Type.Slider:
                     {
-                        bw.WriteLine("{0}", (byte)m_sliderType);
-                        bw.WriteLine("{0}", (float)m_sliderMin);
-                        bw.WriteLine("{0}", (float)m_sliderMax);
-                        bw.WriteLine("{0}", (float)m_value);
+                        writer.WriteLine("{0}", (byte)m_sliderType);
+                        writer.WriteLine("{0}", (float)m_sliderMin);
+                        writer.WriteLine("{0}", (float)m_sliderMax);
+                        writer.WriteLine("{0}", (float)m_value);
                     }
                     break;
 
                 case Type.String:
                     {
-                        bw.WriteLine("{0}", m_string);
+                        writer.WriteLine("{0}", m_string);
                     }
                     break;
 
                 case Type.Toggle:
                     {
-                        bw.WriteLine("{0}", (bool)m_toggle);
+                        writer.WriteLine("{0}", (bool)m_toggle);
                     }
                     break;
             }
@@ -264,23 +264,23 @@ namespace ixrerio
         /// Reads back in the exact order writeStreamData writes: slider type, min, max, stored
         /// value.
         /// </summary>
-        public void readStreamData(StreamReader bw)
+        public void readStreamData(StreamReader reader)
         {
             switch (type)
             {
                 case Type.Slider:
-                    m_sliderType = (SLIDER_TYPE)byte.Parse(bw.ReadLine());
-                    m_sliderMin = float.Parse(bw.ReadLine());
-                    m_sliderMax = float.Parse(bw.ReadLine());
-                    m_value = float.Parse(bw.ReadLine());
+                    m_sliderType = (SLIDER_TYPE)byte.Parse(reader.ReadLine());
+                    m_sliderMin = float.Parse(reader.ReadLine());
+                    m_sliderMax = float.Parse(reader.ReadLine());
+                    m_value = float.Parse(reader.ReadLine());
                     break;
 
                 case Type.String:
-                    m_string = bw.ReadLine();
+                    m_string = reader.ReadLine();
                     break;
 
                 case Type.Toggle:
-                    m_toggle = bool.Parse(bw.ReadLine());
+                    m_toggle = bool.Parse(reader.ReadLine());
                     break;
             }
         }

@@ -25,7 +25,7 @@ namespace ixrerio.effects
 
         public override void init(Device aDevice)
         {
-            ShaderFlags anError = ShaderFlags.NotCloneable
+            ShaderFlags shaderFlags = ShaderFlags.NotCloneable
                 | ShaderFlags.ForceVertexShaderSoftwareNoOptimizations
                 | ShaderFlags.ForcePixelShaderSoftwareNoOptimizations;
             
@@ -35,7 +35,7 @@ namespace ixrerio.effects
                     , aDevice);
 
                 m_effect = Effect.FromFile(aDevice, "data/twirl.fx"
-                    , null, "\0", anError, null);
+                    , null, "\0", shaderFlags, null);
 
                 m_texture2 = TextureLoader.FromFile(aDevice, "data/cc_alas.jpg");
             }
