@@ -60,13 +60,6 @@ namespace ixrerio {
 
         public SoundSynger.SoundSynger createSynger() {
             m_synger = new SoundSynger.SoundSynger();
-            // nearest is computed but never read; only the frame times reach the synger.
-            float nearest = 10000;
-            for (int i = 0; i < m_frames.Count; i++) {
-                float time = Math.Abs(m_frames[i].m_time - m_time);
-                if (time < nearest)
-                    nearest = time;
-            }
             float[] frames = new float[m_frames.Count];
             for (int i = 0; i < frames.Length; i++)
                 frames[i] = m_frames[i].m_time;

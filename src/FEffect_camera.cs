@@ -50,9 +50,6 @@ namespace ixrerio
         {
             aDevice.Transform.World = Matrix.Identity;
 
-            // The returned vector is discarded; the view below reads the parameters again.
-            getVector3(POS_X);
-
             aDevice.Transform.View = Matrix.LookAtLH(getVector3(POS_X),
               getVector3(TGT_X),
               getVector3(UP_X));

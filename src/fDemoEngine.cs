@@ -367,15 +367,13 @@ namespace ixrerio
                 Surface saveSurf;
 
 
-                int col = new Random().Next();
+                int col;
                 float deltaTime;
 
                 
                 {
                     DateTime now = System.DateTime.Now;
-                    float t = System.DateTime.Now.Ticks;
-
-                    t = now.Millisecond + (now.Second * 1000) + (now.Minute * 60 * 1000);
+                    float t = now.Millisecond + (now.Second * 1000) + (now.Minute * 60 * 1000);
                     t /= 1000.0f;
                     // A negative lastTime marks the first frame, whose delta is forced to 0 so the
                     // clock does not jump.
@@ -584,10 +582,9 @@ namespace ixrerio
                 // Drawn largest to smallest, each blended over the result using its own alpha.
                 for (int i = 0; i < m_backBuffer.Length; i++)
                 {
-                    uint mixf = 0xffffffff;
                     device.SetTexture(0, m_backBuffer[i]);
                     
-                    DrawFullScreenQuad(0, 0, 1, 1, mixf);
+                    DrawFullScreenQuad(0, 0, 1, 1, 0xFFFFFFFF);
                 }
 
                 device.RenderState.AlphaBlendEnable = false;

@@ -173,8 +173,7 @@ namespace ixrerio
             }
             else
             {
-                int temp = (int)m_value;
-                return temp;
+                return (int)m_value;
             }
         }
         /// <summary>
