@@ -355,7 +355,7 @@ namespace ixrerio {
             }
 
             foreach (FFrame f in m_frames) {
-                writer.WriteLine("{0}", (float)f.m_time);
+                writer.WriteLine("{0}", f.m_time);
                 foreach (FParameter m in f.m_params)
                     m.writeStreamData(writer);
             }
@@ -379,7 +379,7 @@ namespace ixrerio {
             for (int i = 0; i < m_frames.Capacity; i++) {
                 FFrame newFrame = new FFrame();
                 newFrame.m_params = new FParameter[prCount];
-                newFrame.m_time = (float)Single.Parse(reader.ReadLine());
+                newFrame.m_time = Single.Parse(reader.ReadLine());
                 for (int j = 0; j < m_paramSet.Length; j++) {
                     // Each frame parameter starts as a copy of the layout entry before reading its
                     // value, so it gets its type first.

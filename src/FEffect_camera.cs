@@ -56,7 +56,7 @@ namespace ixrerio
             // As in spikes, fov / 160 × π is the vertical angle in radians, so 90 gives about 1.77
             // radians; aspect ratio 1, near plane 1, far plane 1000.
             aDevice.Transform.Projection = Matrix.PerspectiveFovLH(
-              (float)(((double)getValue(FOV) / (double)160) * Math.PI)
+              (float)(getValue(FOV) / 160.0 * Math.PI)
               , 1, 1, 1000);
             // Writes the same matrices to the device through SetTransform as well.
             aDevice.SetTransform(TransformType.Projection, aDevice.Transform.Projection);

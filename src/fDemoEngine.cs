@@ -158,12 +158,12 @@ namespace ixrerio
 
             if (version < (uint)FMOD.VERSION.number)
             {
-                MessageBox.Show("Error!  You are using an old version of FMOD " + version.ToString("X") + ".  This program requires " + ((int)FMOD.VERSION.number).ToString("X") + ".");
+                MessageBox.Show("Error!  You are using an old version of FMOD " + version.ToString("X") + ".  This program requires " + FMOD.VERSION.number.ToString("X") + ".");
                 Application.Exit();
             }
 
             // A single channel is enough for the one music track.
-            result = mFmodSystem.init(1, FMOD.INITFLAG.NORMAL, (IntPtr)0);
+            result = mFmodSystem.init(1, FMOD.INITFLAG.NORMAL, IntPtr.Zero);
             ERRCHECK(result);
 
             // Falls back to the second file name. Only a failure of both is fatal.
@@ -289,8 +289,8 @@ namespace ixrerio
 
             // Ensure that we're directly mapping texels to pixels by offset by 0.5
             // For more info see the doc page titled "Directly Mapping Texels to Pixels"
-            float fWidth5 = (float)desc.Width - 0.5f;
-            float fHeight5 = (float)desc.Height - 0.5f;
+            float fWidth5 = desc.Width - 0.5f;
+            float fHeight5 = desc.Height - 0.5f;
 
             // Draw the quad
             CustomVertex.TransformedTextured[] verts = (CustomVertex.TransformedTextured[])

@@ -86,10 +86,10 @@ namespace ixrerio
             type = Type.Slider;
             m_sliderType = SLIDER_TYPE.INT;
 
-            m_value = (float)sliderValue;
+            m_value = sliderValue;
 
-            m_sliderMin = (float)begin;
-            m_sliderMax = (float)end;
+            m_sliderMin = begin;
+            m_sliderMax = end;
             enabled = true;
         }
         //float slider
@@ -103,8 +103,8 @@ namespace ixrerio
             // back.
             m_value = sliderValue * 1000.0f;
             
-            m_sliderMin = (float)min * 1000.0f;
-            m_sliderMax = (float)max * 1000.0f;
+            m_sliderMin = min * 1000.0f;
+            m_sliderMax = max * 1000.0f;
             enabled = true;
         }
 
@@ -169,7 +169,7 @@ namespace ixrerio
         {
             if (m_sliderType == SLIDER_TYPE.FLOAT)
             {
-                return ((float)m_value / 1000.0f);
+                return m_value / 1000.0f;
             }
             else
             {
@@ -239,9 +239,9 @@ namespace ixrerio
                 case Type.Slider:
                     {
                         writer.WriteLine("{0}", (byte)m_sliderType);
-                        writer.WriteLine("{0}", (float)m_sliderMin);
-                        writer.WriteLine("{0}", (float)m_sliderMax);
-                        writer.WriteLine("{0}", (float)m_value);
+                        writer.WriteLine("{0}", m_sliderMin);
+                        writer.WriteLine("{0}", m_sliderMax);
+                        writer.WriteLine("{0}", m_value);
                     }
                     break;
 
@@ -253,7 +253,7 @@ namespace ixrerio
 
                 case Type.Toggle:
                     {
-                        writer.WriteLine("{0}", (bool)m_toggle);
+                        writer.WriteLine("{0}", m_toggle);
                     }
                     break;
             }

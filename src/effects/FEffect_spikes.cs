@@ -87,7 +87,7 @@ namespace ixrerio.effects
             // The fov value is divided by 160, not 180, so 90 gives about 1.77 radians (about 101
             // degrees).
             aDevice.Transform.Projection = Matrix.PerspectiveFovLH(
-              (float)(((double)getValue(FOV) / (double)160) * Math.PI)
+              (float)(getValue(FOV) / 160.0 * Math.PI)
               , 1, 1, 1000);
 
             aDevice.SetTransform(TransformType.Projection, aDevice.Transform.Projection);
