@@ -46,19 +46,15 @@ namespace ixrerio.effects {
             ShaderFlags myFlags = ShaderFlags.NotCloneable;
             myFlags |= ShaderFlags.ForceVertexShaderSoftwareNoOptimizations;
             myFlags |= ShaderFlags.ForcePixelShaderSoftwareNoOptimizations;
-            // Any DirectX load failure is passed on, as the mesh's above is, so a missing file
-            // stops the start with its own error.
-            try {
-                m_effect = Effect.FromFile(aDevice, "data/solu.fx", null, "\0", myFlags, null);
-                m_geffect = Effect.FromFile(aDevice, "data/aalto.fx", null, "\0", myFlags, null);
+            m_effect = Effect.FromFile(aDevice, "data/solu.fx", null, "\0", myFlags, null);
+            m_geffect = Effect.FromFile(aDevice, "data/aalto.fx", null, "\0", myFlags, null);
 
 
-                m_texture = TextureLoader.FromCubeFile(aDevice, "data/LobbyCube.dds");
-                m_texture2 = TextureLoader.FromFile(aDevice, "data/cc_alas.jpg");
-                m_ground = Mesh.FromFile("data/plane.x", MeshFlags.Managed, aDevice);
-                m_texture.PreLoad();
-                m_texture2.PreLoad();
-            } catch (Microsoft.DirectX.DirectXException) { throw; }
+            m_texture = TextureLoader.FromCubeFile(aDevice, "data/LobbyCube.dds");
+            m_texture2 = TextureLoader.FromFile(aDevice, "data/cc_alas.jpg");
+            m_ground = Mesh.FromFile("data/plane.x", MeshFlags.Managed, aDevice);
+            m_texture.PreLoad();
+            m_texture2.PreLoad();
 
         }
 

@@ -21,16 +21,8 @@ namespace ixrerio.effects
         {
             ShaderFlags shaderFlags = ShaderFlags.NotCloneable;
 
-            // Load errors are passed on, so a missing file stops the start with its own error.
-            try
-            {
-                m_flo1 = Mesh.FromFile("data//flo1.x", MeshFlags.Managed, aDevice);
-                m_effect = Effect.FromFile(aDevice, "data//empty.fx", null, null, shaderFlags, null);
-            }
-            catch (Microsoft.DirectX.DirectXException)
-            {
-                throw;
-            }
+            m_flo1 = Mesh.FromFile("data//flo1.x", MeshFlags.Managed, aDevice);
+            m_effect = Effect.FromFile(aDevice, "data//empty.fx", null, null, shaderFlags, null);
         }
 
         public FEffect_flo()

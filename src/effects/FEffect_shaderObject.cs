@@ -21,16 +21,8 @@ namespace ixrerio.effects
     {
       ShaderFlags nShaderFlags = ShaderFlags.NotCloneable;
 
-      try
-      {
-        m_mesh = Mesh.FromFile(getString(OBJECT), MeshFlags.Managed, aDevice);
-        // Load failures are passed on, so a missing file stops the start with its own error.
-        m_effect = Effect.FromFile(aDevice, getString(SHADER), null, "\0", nShaderFlags, null);
-      }
-      catch (DirectXException)
-      {
-        throw;
-      }
+      m_mesh = Mesh.FromFile(getString(OBJECT), MeshFlags.Managed, aDevice);
+      m_effect = Effect.FromFile(aDevice, getString(SHADER), null, "\0", nShaderFlags, null);
     }
 
     public FEffect_shaderObject()

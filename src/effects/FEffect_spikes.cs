@@ -29,17 +29,13 @@ namespace ixrerio.effects
                 | ShaderFlags.ForceVertexShaderSoftwareNoOptimizations
                 | ShaderFlags.ForcePixelShaderSoftwareNoOptimizations;
             
-            try
-            {
-                m_mesh = Mesh.FromFile("data/testipallo.x", MeshFlags.Managed
-                    , aDevice);
+            m_mesh = Mesh.FromFile("data/testipallo.x", MeshFlags.Managed
+                , aDevice);
 
-                m_effect = Effect.FromFile(aDevice, "data/twirl.fx"
-                    , null, "\0", shaderFlags, null);
+            m_effect = Effect.FromFile(aDevice, "data/twirl.fx"
+                , null, "\0", shaderFlags, null);
 
-                m_texture2 = TextureLoader.FromFile(aDevice, "data/cc_alas.jpg");
-            }
-            catch (DirectXException e) { throw e; }
+            m_texture2 = TextureLoader.FromFile(aDevice, "data/cc_alas.jpg");
         }
 
         private float[] ff = { 0, 0, 0 };
