@@ -43,11 +43,11 @@ namespace ixrerio.effects {
                 MeshFlags.Managed,
                 aDevice);
 
-            ShaderFlags myFlags = ShaderFlags.NotCloneable;
-            myFlags |= ShaderFlags.ForceVertexShaderSoftwareNoOptimizations;
-            myFlags |= ShaderFlags.ForcePixelShaderSoftwareNoOptimizations;
-            m_effect = Effect.FromFile(aDevice, "data/solu.fx", null, "\0", myFlags, null);
-            m_geffect = Effect.FromFile(aDevice, "data/aalto.fx", null, "\0", myFlags, null);
+            ShaderFlags shaderFlags = ShaderFlags.NotCloneable;
+            shaderFlags |= ShaderFlags.ForceVertexShaderSoftwareNoOptimizations;
+            shaderFlags |= ShaderFlags.ForcePixelShaderSoftwareNoOptimizations;
+            m_effect = Effect.FromFile(aDevice, "data/solu.fx", null, "\0", shaderFlags, null);
+            m_geffect = Effect.FromFile(aDevice, "data/aalto.fx", null, "\0", shaderFlags, null);
 
 
             m_texture = TextureLoader.FromCubeFile(aDevice, "data/LobbyCube.dds");

@@ -19,10 +19,10 @@ namespace ixrerio.effects
 
     public override void init(Device aDevice)
     {
-      ShaderFlags nShaderFlags = ShaderFlags.NotCloneable;
+      ShaderFlags shaderFlags = ShaderFlags.NotCloneable;
 
       m_mesh = Mesh.FromFile(getString(OBJECT), MeshFlags.Managed, aDevice);
-      m_effect = Effect.FromFile(aDevice, getString(SHADER), null, "\0", nShaderFlags, null);
+      m_effect = Effect.FromFile(aDevice, getString(SHADER), null, "\0", shaderFlags, null);
     }
 
     public FEffect_shaderObject()
